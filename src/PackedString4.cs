@@ -22,7 +22,7 @@ namespace Fenleza.NET.Extensions
 		/// Declared before Empty because static initializers run in textual order and Empty's
 		/// initializer calls into this encoding.
 		/// </summary>
-		private static readonly Encoding Windows1252 = Encoding.GetEncoding(1252);
+		private static readonly Encoding Windows1252 = CodePagesEncodingProvider.Instance.GetEncoding(1252);
 		private readonly int m_pack4;
 
 		/// <summary>

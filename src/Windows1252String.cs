@@ -26,7 +26,7 @@ namespace Fenleza.NET.Extensions
         /// Static fields initialise in textual order, so this must stay above Empty, which needs it
         /// to encode.
         /// </summary>
-        private static readonly Encoding Windows1252 = Encoding.GetEncoding(1252);
+        private static readonly Encoding Windows1252 = CodePagesEncodingProvider.Instance.GetEncoding(1252);
         /// <summary>
         /// Set once in a constructor and never written afterwards, which lets Clone share the
         /// array.
