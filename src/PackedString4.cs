@@ -334,7 +334,7 @@ namespace Fenleza.NET.Extensions
 		public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
 		{
 			if (destinationType == typeof(string))
-				return (string)value;
+				return (string)(PackedString4)value;
 
 			return base.ConvertTo(context, culture, value, destinationType);
 		}
