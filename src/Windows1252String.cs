@@ -296,8 +296,8 @@ namespace Fenleza.NET.Extensions
 
         public int CompareTo(Windows1252String other)
         {
-            // other must not be null, since its ToString() is called directly.
-            return this.ToString().CompareTo(other.ToString());
+            // A null other becomes a null string, which sorts before this instance.
+            return this.ToString().CompareTo((string)other);
         }
 
         public IEnumerator GetEnumerator()

@@ -54,6 +54,8 @@ namespace Fenleza.NET.Extensions.Tests
 			Assert.True(Windows1252String.Compare("ab", "b") < 0);
 			Assert.NotEqual(0, Windows1252String.Compare("ÉTÉ", "été"));
 			Assert.Equal(0, Windows1252String.Compare("ÉTÉ", "été", true));
+			// A null of the type sorts first, as in ASCIIString and UTF8String.
+			Assert.True(new Windows1252String("abc").CompareTo((Windows1252String)null) > 0);
 		}
 
 		[Fact]
