@@ -199,7 +199,7 @@ namespace Fenleza.NET.Extensions
         public int CompareTo(object obj)
         {
             // Throws ArgumentException for any other type, including null, instead of ranking it.
-            return obj is Windows1252String ncb ? Windows1252String.Compare(this, ncb) : throw new ArgumentException("object is not a Windows1252String");
+            return obj is Windows1252String windows1252 ? Windows1252String.Compare(this, windows1252) : throw new ArgumentException("object is not a Windows1252String");
         }
 
         public object Clone()
